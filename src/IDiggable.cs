@@ -1,0 +1,4 @@
+public interface IDiggable
+{
+    void OnDigged(PlayerIndex pi);
+}

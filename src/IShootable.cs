@@ -1,0 +1,4 @@
+public interface IShootable
+{
+    void OnShot(Shot s, PlayerIndex pi);
+}

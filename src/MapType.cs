@@ -1,0 +1,7 @@
+public enum MapType
+{
+    Floor,
+    Wall,
+    Obstacle,
+    Crown,
+}
