@@ -108,11 +108,12 @@ public class GameData
     static private List<PlayerIndex> GetLowestFromArray(int[] array)
     {
         // Uses 10000 as the start value, so counts at or above it are never taken as the minimum.
+        // Only the players' slots are scanned: the unused ones stay at zero and would always be lowest.
         int min = 10000;
-        foreach (var i in array)
+        for (int i = 0; i < numberOfPlayers; i++)
         {
-            if (i < min)
-                min = i;
+            if (array[i] < min)
+                min = array[i];
         }
 
         List<PlayerIndex> l = new List<PlayerIndex>();
