@@ -100,8 +100,8 @@ public class Jobs
         Assert.True(player.hasBoots);
         Assert.True(player.hasGun);
         Assert.Empty(Object.FindObjectsOfType<PowerUp>());
-        Assert.True(Play.Named("Gun").activeSelf);
-        Assert.True(Play.Named("Boots").activeSelf);
+        Assert.True(Play.Named("Gun").activeInHierarchy);
+        Assert.True(Play.Named("Boots").activeInHierarchy);
 
         var ammo = Object.Instantiate((GameObject)Play.Field(Play.At<Obstacle>(0, 8), "_bulletPrefab"));
         ammo.transform.position = player.transform.position;
@@ -162,9 +162,12 @@ public class Jobs
         Play.Run("axis h1 1;wait 1;axis h1 0;" + Play.Dig);
         Assert.True(Play.Player(2).isDead);
         Assert.Equal(true, Play.Player(1).GetComponent<Animator>().parameters["victory"]);
+        var music = (AudioSource[])Play.Field(Object.FindObjectsOfType<MusicController>()[0], "_sources");
         Play.Run("wait 100");
         Assert.Equal(0, GameData.numberOfRoundsPlayed);
-        Play.Run("wait 30");
+        Play.Run("wait 10");
+        Assert.All(music, source => Assert.InRange(source.volume, 0, .9f));
+        Play.Run("wait 20");
         Assert.Equal(1, GameData.numberOfRoundsPlayed);
         Assert.Equal("(14, 0, 0)", Play.Position(2));
         Assert.False(Play.Player(2).isDead);
@@ -202,7 +205,7 @@ public class Jobs
         string Text(int child) => panel.transform.GetChild(child).GetComponent<TMPro.TextMeshProUGUI>().text;
         Assert.Equal(new[] { "1", "0", "Bloodthirsty" }, new[] { Text(1), Text(2), Text(6) });
         Assert.Equal("Bloodthirsty", panel.transform.GetChild(5).GetComponent<Image>().sprite.name);
-        Assert.False(panel.transform.GetChild(7).gameObject.activeSelf);
+        Assert.False(panel.transform.GetChild(7).gameObject.activeInHierarchy);
 
         Play.Run("press Joystick1Button0;wait 2");
         Assert.Equal("results", Engine.scene);

@@ -15,14 +15,12 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool isPlaying { get; private set; }
         public void Play()
         {
-            isPlaying = true;
             var p = transform.position;
             Engine.output.WriteLine($"play {clip?.name} at ({Mathf.Text(p.x)}, {Mathf.Text(p.y)})");
         }
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
     }
 
     public class Collider2D : Behaviour

@@ -44,7 +44,6 @@ namespace UnityEngine
                 AddComponent(t);
         }
 
-        public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
