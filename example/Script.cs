@@ -38,9 +38,10 @@ public static class Script
                 Input.Release(Enum.Parse<KeyCode>(words[1]));
                 break;
             case "press":
-                Input.Hold(Enum.Parse<KeyCode>(words[1]));
+                var key = Enum.Parse<KeyCode>(words[1]);
+                Input.Hold(key);
                 Engine.Frame();
-                Input.Release(Enum.Parse<KeyCode>(words[1]));
+                Input.Release(key);
                 break;
             case "wait":
                 for (var i = int.Parse(words[1]); i > 0; i--)

@@ -137,9 +137,7 @@ public class Jobs
     [Fact]
     public void Crown_goes_to_the_player_who_reaches_it_and_a_dig_moves_it_instead_of_a_life()
     {
-        Play.Game(seed: 11);
-        Play.Place(1, 8, 6);
-        Play.Run("axis h1 -1;wait 30;axis h1 0");
+        Play.Crowned();
         Assert.True(Play.Player(1).hasCrown);
         Assert.False(Crown.instance.sprite.enabled);
 
@@ -158,8 +156,7 @@ public class Jobs
     public void Round_ends_with_one_player_alive_and_the_next_round_loads_two_seconds_later()
     {
         Play.Game();
-        Play.Place(2, 1, 12);
-        Play.Run("axis h1 1;wait 1;axis h1 0;" + Play.Dig);
+        Play.DigPlayer2();
         Assert.True(Play.Player(2).isDead);
         Assert.Equal(true, Play.Player(1).GetComponent<Animator>().parameters["victory"]);
         var music = (AudioSource[])Play.Field(Object.FindObjectsOfType<MusicController>()[0], "_sources");
@@ -177,8 +174,9 @@ public class Jobs
     public void Statistics_count_digs_kills_deaths_and_wins_for_the_match()
     {
         Play.Game();
-        Play.Place(2, 1, 12);
-        Play.Run($"{Play.Dig};{Play.Dig};axis h1 1;wait 1;axis h1 0;{Play.Dig};wait 140");
+        Play.Run($"{Play.Dig};{Play.Dig}");
+        Play.DigPlayer2();
+        Play.Run("wait 140");
         Assert.Equal(2, Play.Count("_digs", 1));
         Assert.Equal(1, GameData.GetKillsFor(PlayerIndex.Player1));
         Assert.Equal(1, GameData.GetDeathsFor(PlayerIndex.Player2));
@@ -236,8 +234,8 @@ public class Jobs
         Assert.All(sources, s => Assert.True(s.loop));
         Assert.Equal(new[] { 1f, 0f, 0f }, sources.Select(s => s.volume));
 
-        Play.Place(2, 1, 12);
-        Play.Run("axis h1 1;wait 1;axis h1 0;" + Play.Dig + ";wait 30");
+        Play.DigPlayer2();
+        Play.Run("wait 30");
         Assert.Equal(new[] { 1f, 1f, 0f }, sources.Select(s => s.volume));
     }
 
@@ -248,8 +246,7 @@ public class Jobs
         Assert.Null(Play.Named("PlayerHUD2"));
         Assert.Null(Play.Named("PlayerHUD3"));
         Assert.Equal(PlayerIndex.Player2, Play.Named("PlayerHUD4").GetComponent<PlayerHUD>().index);
-        Play.Place(2, 1, 12);
-        Play.Run("axis h1 1;wait 1;axis h1 0;" + Play.Dig);
+        Play.DigPlayer2();
         Assert.Equal(true, Hud(1, "dig"));
         Assert.Equal(true, Hud(1, "victory"));
         Assert.Equal(true, Hud(4, "die"));

@@ -138,9 +138,7 @@ public class Rules
     [Fact]
     public void Shot_knocks_the_crown_off_its_carrier_passes_its_owner_then_kills()
     {
-        Play.Game(seed: 11);
-        Play.Place(1, 8, 6);
-        Play.Run("axis h1 -1;wait 30;axis h1 0");
+        Play.Crowned();
         Play.Place(2, 8, 6);
         Play.Player(2).hasGun = true;
         Play.Run("axis h2 -1;wait 1;axis h2 0;hold Joystick2Button3;wait 2;release Joystick2Button3;wait 40");
@@ -199,8 +197,8 @@ public class Rules
     {
         Play.Game(pads: 3);
         GameData.numberOfRoundsPlayed = 2;
-        Play.Place(2, 1, 12);
-        Play.Run("axis h1 1;wait 1;axis h1 0;" + Play.Dig + ";wait 150");
+        Play.DigPlayer2();
+        Play.Run("wait 150");
         Assert.True(Play.Player(2).isDead);
         Assert.False(Play.Player(1).GetComponent<Animator>().parameters.ContainsKey("victory"));
         Assert.Equal("game", Engine.scene);
@@ -231,8 +229,8 @@ public class Rules
         var sources = (AudioSource[])Play.Field(Object.FindObjectsOfType<MusicController>()[0], "_sources");
         Play.Run("wait 125");
         Assert.Equal(new[] { 1f, 1f, 0f }, sources.Select(s => s.volume));
-        Play.Place(2, 1, 12);
-        Play.Run("axis h1 1;wait 1;axis h1 0;" + Play.Dig + ";wait 30");
+        Play.DigPlayer2();
+        Play.Run("wait 30");
         Assert.Equal(new[] { 1f, 1f, 1f }, sources.Select(s => s.volume));
     }
 }
