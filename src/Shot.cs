@@ -40,8 +40,8 @@ public class Shot : BaseSprite, IDiggable
             return;
         }
         direction = -direction;
-        // This is reported before index changes, so it receives the digger and the previous owner.
-        GameController.instance.OnRicochet(pi, index, transform.position);
+        // This is reported before index changes, so it receives the previous owner and the digger.
+        GameController.instance.OnRicochet(index, pi, transform.position);
         index = pi;
     }
 }

@@ -48,8 +48,8 @@ public class StatisticsController : MonoBehaviour
     }
 
     /// <summary>
-    /// arg2 is the shot's previous owner, so the ricochet counts for the player whose shot was
-    /// turned back.
+    /// arg2 is the shot's new owner, so the ricochet counts for the player who turned the shot
+    /// back.
     /// </summary>
     void OnShotRicochet(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
     {

@@ -163,7 +163,7 @@ public class Rules
         Assert.False(Play.Player(1).isDead);
         Assert.True(Play.Player(2).isDead);
         Assert.Equal(1, GameData.GetKillsFor(P1));
-        Assert.Equal(1, Play.Count("_ricochets", 2));
+        Assert.Equal(P1, GameData.GetAwardedFor(AwardType.Tennis_Master));
     }
 
     [Fact]
