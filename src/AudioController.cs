@@ -110,8 +110,7 @@ public class AudioController : MonoBehaviour
 
     private void OnActorGetAmmo(PlayerIndex arg1, Vector3 arg2)
     {
-        // The ammo pickup uses the empty-chamber clips, not the ammo clips.
-        InstantiateSound(RandomFromArray(_emptyChamberShotClips), Crown.instance.transform.position);
+        InstantiateSound(RandomFromArray(_getAmmoClips), Crown.instance.transform.position);
     }
 
     private void OnShotRicochet(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)

@@ -107,6 +107,7 @@ public class Jobs
         ammo.transform.position = player.transform.position;
         Play.Run("wait 2");
         Assert.True(ammo == null);
+        Assert.Contains("play getAmmo at", Output);
         Assert.Equal(3, Play.Field(player, "_numberOfShots"));
     }
 
