@@ -487,9 +487,9 @@ public class Actor : BaseSprite, IDiggable, IShootable
 
         if (_hasCrown)
         {
-            // Unlike a dig hit, this raises no onLoseCrown event, so the Crown listener does not
-            // move the crown.
+            // As with a dig hit, the crown soaks up the shot and moves to another tile.
             hasCrown = false;
+            onLoseCrown?.Invoke(index, pi, transform.position);
             return;
         }
 

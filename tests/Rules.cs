@@ -146,6 +146,11 @@ public class Rules
         Assert.False(Play.Player(1).isDead);
         Assert.False(Play.Player(2).isDead);
         Assert.Empty(Object.FindObjectsOfType<Shot>());
+        Assert.Equal(1, Played("loseCrown"));
+        var crown = Crown.instance.transform.position;
+        Assert.True(Crown.instance.sprite.enabled);
+        Assert.Equal(MapType.Floor, MapController.instance.map[Mathf.RoundToInt(crown.x), Mathf.RoundToInt(crown.y)]);
+        Assert.Equal(1, Play.Count("_crownRemovals", 2));
         Play.Run("hold Joystick2Button3;wait 2;release Joystick2Button3;wait 10");
         Assert.True(Play.Player(1).isDead);
         Assert.Equal(1, GameData.GetKillsFor(P2));
