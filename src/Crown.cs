@@ -85,6 +85,7 @@ public class Crown : BaseSprite
         } while (!validPlace);
 
         transform.position = new Vector3(newPos.x, newPos.y, 0f);
+        AdjustSortingLayer();
         _actor = null;
         sprite.enabled = true;
         collider2D.enabled = true;

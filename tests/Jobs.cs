@@ -149,6 +149,7 @@ public class Jobs
         Assert.True(Crown.instance.sprite.enabled);
         var at = Crown.instance.transform.position;
         Assert.Equal(MapType.Floor, MapController.instance.map[Mathf.RoundToInt(at.x), Mathf.RoundToInt(at.y)]);
+        Assert.Equal(100 - Mathf.RoundToInt(at.y) * 10, Crown.instance.sprite.sortingOrder);
         Assert.Equal(1, Play.Count("_crownSnatches", 1));
         Assert.Equal(1, Play.Count("_crownRemovals", 2));
     }
