@@ -10,7 +10,7 @@ public class Rotator : MonoBehaviour
     {
         // _speed ranges from 180 to 539 degrees per second, because the integer overload excludes
         // the maximum.
-        _direction = Random.Range(0, 1);
+        _direction = Random.Range(0, 2);
         if (_direction == 0)
         {
             _direction = -1;
@@ -22,6 +22,6 @@ public class Rotator : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.eulerAngles += new Vector3(0, 0, _speed * Time.deltaTime);
+        transform.eulerAngles += new Vector3(0, 0, _direction * _speed * Time.deltaTime);
     }
 }
