@@ -98,19 +98,17 @@ public class AudioController : MonoBehaviour
 
     private void OnActorGetGun(PlayerIndex arg1, Vector3 arg2)
     {
-        // These pickup sounds play at the crown's position rather than at the player's position in
-        // the event.
-        InstantiateSound(RandomFromArray(_getGunClips), Crown.instance.transform.position);
+        InstantiateSound(RandomFromArray(_getGunClips), arg2);
     }
 
     private void OnActorGetBoots(PlayerIndex arg1, Vector3 arg2)
     {
-        InstantiateSound(RandomFromArray(_getBootsClips), Crown.instance.transform.position);
+        InstantiateSound(RandomFromArray(_getBootsClips), arg2);
     }
 
     private void OnActorGetAmmo(PlayerIndex arg1, Vector3 arg2)
     {
-        InstantiateSound(RandomFromArray(_getAmmoClips), Crown.instance.transform.position);
+        InstantiateSound(RandomFromArray(_getAmmoClips), arg2);
     }
 
     private void OnShotRicochet(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
