@@ -52,7 +52,7 @@ public class GameController : MonoBehaviour
             Actor a = Instantiate(_actorPrefab);
 
             // PlayerIndex values start at 1 (Player1 is 1), so loop index 0 maps to Player1.
-            a.index = (PlayerIndex)(byte)(i+1);
+            a.index = (PlayerIndex)(i+1);
             a.name = a.index.ToString();
             // _playerMaterials and _playerColors need at least one entry per connected pad, or
             // this indexing throws.

@@ -80,7 +80,7 @@ public class GameData
             int val = array[i];
             if(val == max)
             {
-                l.Add((PlayerIndex)(byte)(i+1));
+                l.Add((PlayerIndex)(i+1));
             }
         }
 
@@ -123,7 +123,7 @@ public class GameData
             int val = array[i];
             if (val == min)
             {
-                l.Add((PlayerIndex)(byte)(i + 1));
+                l.Add((PlayerIndex)(i + 1));
             }
         }
 
