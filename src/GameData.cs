@@ -77,8 +77,7 @@ public class GameData
 
         for(int i=0; i<numberOfPlayers; i++)
         {
-            int val = array[i];
-            if(val == max)
+            if(array[i] == max)
             {
                 l.Add((PlayerIndex)(i+1));
             }
@@ -120,8 +119,7 @@ public class GameData
 
         for (int i = 0; i < numberOfPlayers; i++)
         {
-            int val = array[i];
-            if (val == min)
+            if (array[i] == min)
             {
                 l.Add((PlayerIndex)(i + 1));
             }

@@ -23,8 +23,7 @@ public class MapController : MonoBehaviour
 
     public Vector2Int GetRandomMapPosition()
     {
-        Vector2Int v2 = new Vector2Int(Random.Range(0, mapSize.x), Random.Range(0, mapSize.y));
-        return v2;
+        return new Vector2Int(Random.Range(0, mapSize.x), Random.Range(0, mapSize.y));
     }
 
     private void Awake()
