@@ -91,77 +91,77 @@ public class AudioController : MonoBehaviour
         Crown.instance.onSnatched += OnCrownSnatched;
     }
 
-    private void OnActorLoseCrown(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
+    private void OnActorLoseCrown(PlayerIndex carrier, PlayerIndex attacker, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_loseCrownClips), arg3);
+        InstantiateSound(RandomFromArray(_loseCrownClips), pos);
     }
 
-    private void OnActorGetGun(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorGetGun(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_getGunClips), arg2);
+        InstantiateSound(RandomFromArray(_getGunClips), pos);
     }
 
-    private void OnActorGetBoots(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorGetBoots(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_getBootsClips), arg2);
+        InstantiateSound(RandomFromArray(_getBootsClips), pos);
     }
 
-    private void OnActorGetAmmo(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorGetAmmo(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_getAmmoClips), arg2);
+        InstantiateSound(RandomFromArray(_getAmmoClips), pos);
     }
 
-    private void OnShotRicochet(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
+    private void OnShotRicochet(PlayerIndex old_owner, PlayerIndex new_owner, Vector3 pos)
     {
         InstantiateSound(RandomFromArray(_digRicochetShotClips), Crown.instance.transform.position);
     }
 
-    private void OnCrownSnatched(PlayerIndex obj)
+    private void OnCrownSnatched(PlayerIndex pi)
     {
         InstantiateSound(RandomFromArray(_crownClips), Crown.instance.transform.position);
     }
 
-    private void OnWallShot(PlayerIndex arg1, Vector3 arg2)
+    private void OnWallShot(PlayerIndex pi, Vector3 pos)
     {
         Debug.Log("parede atirada");
-        InstantiateSound(RandomFromArray(_digRicochetShotClips), arg2);
+        InstantiateSound(RandomFromArray(_digRicochetShotClips), pos);
     }
 
-    private void OnWallDigged(PlayerIndex arg1, Vector3 arg2)
+    private void OnWallDigged(PlayerIndex pi, Vector3 pos)
     {
         Debug.Log("parede cavada");
-        InstantiateSound(RandomFromArray(_digWallClips), arg2);
+        InstantiateSound(RandomFromArray(_digWallClips), pos);
     }
 
-    private void OnObstacleDigged(PlayerIndex arg1, Vector3 arg2)
+    private void OnObstacleDigged(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_digObstacleClips), arg2);
+        InstantiateSound(RandomFromArray(_digObstacleClips), pos);
     }
 
-    private void OnActorAim(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorAim(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_emptyChamberShotClips), arg2);
+        InstantiateSound(RandomFromArray(_emptyChamberShotClips), pos);
     }
 
-    private void OnActorShootBlank(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorShootBlank(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_emptyChamberShotClips), arg2);
+        InstantiateSound(RandomFromArray(_emptyChamberShotClips), pos);
     }
 
-    private void OnActorShoot(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorShoot(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_shotClips), arg2);
+        InstantiateSound(RandomFromArray(_shotClips), pos);
     }
 
-    private void OnActorJump(PlayerIndex arg1, Vector3 arg2)
+    private void OnActorJump(PlayerIndex pi, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_actorJumpClips), arg2);
+        InstantiateSound(RandomFromArray(_actorJumpClips), pos);
     }
 
-    private void OnActorDie(PlayerIndex arg1, PlayerIndex arg2, AttackType arg3, Vector3 arg4)
+    private void OnActorDie(PlayerIndex who_died, PlayerIndex who_killed, AttackType type, Vector3 pos)
     {
-        InstantiateSound(RandomFromArray(_actorDeathClips), arg4);
-        InstantiateSound(RandomFromArray(_actorDamageClips), arg4);
+        InstantiateSound(RandomFromArray(_actorDeathClips), pos);
+        InstantiateSound(RandomFromArray(_actorDamageClips), pos);
     }
 
     /// <summary>

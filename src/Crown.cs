@@ -66,7 +66,7 @@ public class Crown : BaseSprite
         _actor = a;
     }
 
-    private void OnPlayerLoseCrown(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
+    private void OnPlayerLoseCrown(PlayerIndex carrier, PlayerIndex attacker, Vector3 pos)
     {
         _actor.onLoseCrown -= OnPlayerLoseCrown;
         bool validPlace = false;

@@ -66,7 +66,7 @@ public class MusicController : MonoBehaviour
         }
     }
 
-    private void OnActorDie(PlayerIndex arg1, PlayerIndex arg2, AttackType arg3, Vector3 arg4)
+    private void OnActorDie(PlayerIndex who_died, PlayerIndex who_killed, AttackType type, Vector3 pos)
     {
         // Deaths beyond the last source are ignored.
         if (_currentIndex >= _sources.Length)

@@ -69,37 +69,37 @@ public class PlayerHUD : MonoBehaviour
         _image.enabled = true;
     }
 
-    private void OnPlayerWin(PlayerIndex arg1, Vector3 arg2)
+    private void OnPlayerWin(PlayerIndex pi, Vector3 pos)
     {
         _animator.SetBool("victory", true);
     }
 
-    private void OnPlayerGetBoots(PlayerIndex arg1, Vector3 arg2)
+    private void OnPlayerGetBoots(PlayerIndex pi, Vector3 pos)
     {
         _bootsGo.SetActive(true);
     }
 
-    private void OnPlayerGetGun(PlayerIndex arg1, Vector3 arg2)
+    private void OnPlayerGetGun(PlayerIndex pi, Vector3 pos)
     {
         _gunGo.SetActive(true);
     }
 
-    private void OnPlayerDig(PlayerIndex arg1, Vector3 arg2)
+    private void OnPlayerDig(PlayerIndex pi, Vector3 pos)
     {
         _animator.SetTrigger("dig");
     }
 
-    private void OnPlayerShoot(PlayerIndex arg1, Vector3 arg2)
+    private void OnPlayerShoot(PlayerIndex pi, Vector3 pos)
     {
         _animator.SetTrigger("shoot");
     }
 
-    private void OnPlayerDie(PlayerIndex arg1, PlayerIndex arg2, AttackType arg3, Vector3 arg4)
+    private void OnPlayerDie(PlayerIndex who_died, PlayerIndex who_killed, AttackType type, Vector3 pos)
     {
         _animator.SetBool("die", true);
     }
 
-    private void OnPlayerJump(PlayerIndex arg1, Vector3 arg2)
+    private void OnPlayerJump(PlayerIndex pi, Vector3 pos)
     {
         _animator.SetTrigger("jump");
     }

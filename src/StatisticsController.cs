@@ -42,56 +42,55 @@ public class StatisticsController : MonoBehaviour
         Crown.instance.onSnatched += OnCrownSnatched;
     }
 
-    void OnActorWalk(PlayerIndex arg1, Vector3 arg2)
+    void OnActorWalk(PlayerIndex pi, Vector3 pos)
     {
-        GameData.AddStep(arg1);
+        GameData.AddStep(pi);
     }
 
     /// <summary>
-    /// arg2 is the shot's new owner, so the ricochet counts for the player who turned the shot
-    /// back.
+    /// The ricochet counts for new_owner, the player who turned the shot back.
     /// </summary>
-    void OnShotRicochet(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
+    void OnShotRicochet(PlayerIndex old_owner, PlayerIndex new_owner, Vector3 pos)
     {
-        GameData.AddRicochet(arg2);
+        GameData.AddRicochet(new_owner);
     }
 
     /// <summary>
     /// A shot that hits a wall or an obstacle counts as a missed shot for its owner.
     /// </summary>
-    void OnWallShot(PlayerIndex arg1, Vector3 arg2)
+    void OnWallShot(PlayerIndex pi, Vector3 pos)
     {
-        GameData.AddMissedShot(arg1);
+        GameData.AddMissedShot(pi);
     }
 
-    void OnObstacleShot(PlayerIndex arg1, Vector3 arg2)
+    void OnObstacleShot(PlayerIndex pi, Vector3 pos)
     {
-        GameData.AddMissedShot(arg1);
+        GameData.AddMissedShot(pi);
     }
 
-    void OnObstacleDigged(PlayerIndex arg1, Vector3 arg2)
+    void OnObstacleDigged(PlayerIndex pi, Vector3 pos)
     {
-        GameData.AddDig(arg1);
+        GameData.AddDig(pi);
     }
 
-    void OnCrownSnatched(PlayerIndex obj)
+    void OnCrownSnatched(PlayerIndex pi)
     {
-        GameData.AddCrownSnatch(obj);
+        GameData.AddCrownSnatch(pi);
     }
 
-    void OnActorWin(PlayerIndex arg1, Vector3 arg2)
+    void OnActorWin(PlayerIndex pi, Vector3 pos)
     {
-        GameData.AddWin(arg1);
+        GameData.AddWin(pi);
     }
 
-    void OnActorLoseCrown(PlayerIndex arg1, PlayerIndex arg2, Vector3 arg3)
+    void OnActorLoseCrown(PlayerIndex carrier, PlayerIndex attacker, Vector3 pos)
     {
-        GameData.AddCrownRemoval(arg2);
+        GameData.AddCrownRemoval(attacker);
     }
 
-    void OnActorDie(PlayerIndex arg1, PlayerIndex arg2, AttackType arg3, Vector3 arg4)
+    void OnActorDie(PlayerIndex who_died, PlayerIndex who_killed, AttackType type, Vector3 pos)
     {
-        GameData.AddKillDeath(arg1, arg2);
+        GameData.AddKillDeath(who_died, who_killed);
     }
 
     /// <summary>
